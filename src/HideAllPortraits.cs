@@ -56,7 +56,7 @@ public class HideAllPortraits : Command
 			// A zero or negative duration becomes float.Epsilon, so the tween still runs and ends
 			// almost at once.
 			float d = fadeDuration > 0 ? fadeDuration : float.Epsilon;				
-			LeanTween.alpha(activeCharacter.state.portraitImage.rectTransform, 0, d).setEase(stage.fadeEaseType);
+			LeanTween.alpha(activeCharacter.state.portraitImage.rectTransform, 0, d).setEase(stage.fadeEaseType).setOnComplete(OnComplete);
 		}
 	}
 	
