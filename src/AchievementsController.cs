@@ -46,7 +46,7 @@ public class AchievementsController: MonoBehaviour {
     /// Lazily creates one shared instance; later calls return the same object.
     /// </summary>
     public static AchievementsController GetInstance(){
-        if (achievementsController == null) {
+        if ((object)achievementsController == null) {
             achievementsController = new AchievementsController();
         }
         return achievementsController;

@@ -111,7 +111,7 @@ public class GameController : MonoBehaviour
 		string backgroundIndexString = Regex.Match (backgroundTitle, @"\d+").Value;
 		int backgroundIndex = Int32.Parse (backgroundIndexString);
 		MusicController _musicController = MusicController.GetInstance ();
-		AudioSource _audioSource = _musicController.GetComponent<AudioSource> ();
+		AudioSource _audioSource = _musicController != null ? _musicController.GetComponent<AudioSource> () : null;
 		string musicIndexString = Regex.Match (musicTitle, @"\d+").Value;
 		Int32 musicIndex = Int32.Parse (musicIndexString);
 		OpenBlock (blockTitle);

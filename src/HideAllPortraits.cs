@@ -40,7 +40,7 @@ public class HideAllPortraits : Command
 
 		UndimAllPortraits (stage);
 		
-		if (!waitUntilFinished)
+		if (!waitUntilFinished || stage.charactersOnStage.Count == 0)
 		{
 			Continue();
 		}

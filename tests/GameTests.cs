@@ -157,6 +157,16 @@ public class GameTests
 	}
 
 	[Fact]
+	public void HideAllPortraitsWithNoPortraitsGoesOnWhenWaiting ()
+	{
+		GameObject.FindObjectOfType<Stage> ().charactersOnStage.Clear ();
+		Program.StartGame ();
+		GameObject.FindObjectOfType<HideAllPortraits> ().waitUntilFinished = true;
+		Program.Frame ("OpenBlock Chapter1");
+		Assert.IsType<WaitLine> (Program.flowchart.FindBlock ("Chapter1").activeCommand);
+	}
+
+	[Fact]
 	public void BackKeySavesAndOpensTheMenuInAStoryAndQuitsInTheMenu ()
 	{
 		Application.quitRequested = false;
@@ -207,6 +217,9 @@ public class GameTests
 		Assert.Equal ("Menu", Executing ());
 		Assert.Throws<FormatException> (() => Program.game.OpenBlock ("Chapter1", "bg", "music1"));
 		Assert.Equal ("Menu", Executing ());
+		GameObject.FindObjectOfType<MusicController> ().gameObject.SetActive (false);
+		Program.game.OpenBlock ("Chapter1", "bg2", "music1");
+		Assert.Equal ("Chapter1", Executing ());
 	}
 
 	[Fact]
