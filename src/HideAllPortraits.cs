@@ -25,7 +25,7 @@ public class HideAllPortraits : Command
 	/// command continues at once.
 	/// </summary>
 	public override void OnEnter() {
-		if (stage == null && stage == null) {
+		if (stage == null) {
 			stage = GameObject.FindObjectOfType<Stage>();
 		}
 		
